@@ -76,11 +76,11 @@ class Program
 
     static string BuildFiveMUrl(string server, string password)
     {
-        var s = Uri.EscapeDataString(server);
+        var escapedServer = Uri.EscapeDataString(server);
         if (string.IsNullOrEmpty(password))
         {
-            return "fivem://connect/" + s;
+            return "fivem://connect/" + escapedServer;
         }
-        return "fivem://connect/" + s + "?password=" + Uri.EscapeDataString(password);
+        return "fivem://connect/" + escapedServer + "?password=" + Uri.EscapeDataString(password);
     }
 }
